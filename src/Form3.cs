@@ -9,6 +9,18 @@ using WMPLib;
 using System.Threading;
 using System.Net.Sockets;
 using System.Data.SQLite;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Principal;
+using System.Text;
+using System.Web;
+using Microsoft.Win32;
 
 namespace LanteTix
 {
@@ -46,6 +58,18 @@ namespace LanteTix
         private string webRemoteKey;
 
         private bool selectedTeamIsHome;
+
+        /// <summary>Where the settings are saved, under HKEY_CURRENT_USER.</summary>
+        public const string SettingsKey = @"Software\LanteTix";
+        private MainBoard mainBoard;
+        private Dictionary<string, string> factorySettings;
+        private byte serving;
+        private bool boardOff;
+        private string hornFile = "";
+        private string homePicture = "";
+        private string awayPicture = "";
+        private string logoPicture = "";
+        private HttpListener webRemote;
 
         private System.ComponentModel.IContainer components = null;
 
@@ -337,6 +361,7 @@ namespace LanteTix
                 lic = new Licensing.License();
                 if (lic.ValidLicense && lic.RemainingDays() > 0)
                 {
+                    registration = true;
                     // More than 30 days left means the plain title from the constructor stays and
                     // no dialog opens.
                     if (lic.RemainingDays() > 30)
@@ -587,6 +612,1232 @@ namespace LanteTix
             // button's text.
             lblTimeOutHome.Text = Properties.Resources.btnTimeOut;
             lblTimeOutAway.Text = Properties.Resources.btnTimeOut;
+        }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Shows the main board, fills the captions, applies the saved settings and opens the teams
+        /// database. Activation code entry is enabled only in the admin role.
+        /// </summary>
+        private void Form3_Load(object sender, EventArgs e)
+        {
+            mainBoard = new MainBoard(this);
+            mainBoard.Show();
+            GetNames();
+            factorySettings = ControlSettings();
+            LoadSettings();
+            btnSetHomeCorrectPlus.Visible = btnSetHomeCorrectMinus.Visible = lblHomeCorrection.Visible = false;
+            btnSetAwayCorrectPlus.Visible = btnSetAwayCorrectMinus.Visible = lblAwayCorrection.Visible = false;
+            textBox38.Enabled = button43.Enabled = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+            using (SQLiteConnection connection = OpenTeams())
+                new SQLiteCommand("CREATE TABLE IF NOT EXISTS teams(id INTEGER PRIMARY KEY, name TEXT, logo BLOB)", connection).ExecuteNonQuery();
+            FillTeams(listBox2);
+        }
+
+        /// <summary>Adds the Register tab if it is not there yet and selects it.</summary>
+        public void ShowRegisterTab()
+        {
+            if (!tabControl1.TabPages.Contains(tabRegister))
+                tabControl1.TabPages.Add(tabRegister);
+            tabControl1.SelectedTab = tabRegister;
+        }
+
+        private void tabControl1_Selected(object sender, TabControlEventArgs e)
+        {
+            if (e.TabPage == tabRegister)
+                textBox36.Text = Licensing.License.GetMachineCode();
+        }
+
+        private void button1_Click(object sender, EventArgs e)
+        {
+            tabControl1.SelectedIndex = (tabControl1.SelectedIndex + 1) % tabControl1.TabCount;
+        }
+
+        /// <summary>Draws the left-hand settings tabs' captions level, the selected one highlighted.</summary>
+        private void tabControl2_DrawItem(object sender, DrawItemEventArgs e)
+        {
+            Rectangle bounds = tabControl2.GetTabRect(e.Index);
+            e.Graphics.FillRectangle(e.Index == tabControl2.SelectedIndex ? Brushes.Gold : SystemBrushes.Control, bounds);
+            TextRenderer.DrawText(e.Graphics, tabControl2.TabPages[e.Index].Text, e.Font, bounds, Color.Black,
+                TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+        }
+
+        // Score, serve and sets
+
+        /// <summary>Adds count to the number in box, never going below 0; anything not a number counts as 0.</summary>
+        private void AddTo(Control box, int count)
+        {
+            int value;
+            int.TryParse(box.Text, out value);
+            box.Text = Math.Max(0, value + count).ToString();
+        }
+
+        private void button20_Click(object sender, EventArgs e)
+        {
+            AddTo(label32, 1);
+            pictureBox5_Click(sender, e);
+        }
+
+        private void button19_Click(object sender, EventArgs e)
+        {
+            AddTo(label32, 2);
+            pictureBox5_Click(sender, e);
+        }
+
+        private void button18_Click(object sender, EventArgs e)
+        {
+            AddTo(label32, 3);
+            pictureBox5_Click(sender, e);
+        }
+
+        private void button21_Click(object sender, EventArgs e)
+        {
+            AddTo(label35, 1);
+            pictureBox6_Click(sender, e);
+        }
+
+        private void button22_Click(object sender, EventArgs e)
+        {
+            AddTo(label35, 2);
+            pictureBox6_Click(sender, e);
+        }
+
+        private void button23_Click(object sender, EventArgs e)
+        {
+            AddTo(label35, 3);
+            pictureBox6_Click(sender, e);
+        }
+
+        private void button24_Click(object sender, EventArgs e)
+        {
+            AddTo(label32, -1);
+        }
+
+        private void button25_Click(object sender, EventArgs e)
+        {
+            AddTo(label35, -1);
+        }
+
+        /// <summary>Home serves: its grey arrow hides so the yellow one shows.</summary>
+        private void pictureBox5_Click(object sender, EventArgs e)
+        {
+            serving = 1;
+            ShowServe();
+        }
+
+        private void pictureBox6_Click(object sender, EventArgs e)
+        {
+            serving = 2;
+            ShowServe();
+        }
+
+        /// <summary>Shows the arrow of the serving side (1 home, 2 away, 0 nobody) here and on the board.</summary>
+        private void ShowServe()
+        {
+            pictureBox5.Visible = serving != 1;
+            pictureBox6.Visible = serving != 2;
+            mainBoard.picHomeServe.Visible = serving == 1;
+            mainBoard.picAwayServe.Visible = serving == 2;
+        }
+
+        private void label32_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblHomePoints.Text = label32.Text;
+        }
+
+        private void label35_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblAwayPoints.Text = label35.Text;
+        }
+
+        private void textBox1_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblHomeSets.Text = textBox1.Text;
+        }
+
+        private void textBox55_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblAwaySets.Text = textBox55.Text;
+        }
+
+        private void textBox56_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet1Home.Text = textBox56.Text;
+        }
+
+        private void textBox57_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet1Away.Text = textBox57.Text;
+        }
+
+        private void textBox58_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet1Time.Text = textBox58.Text;
+        }
+
+        private void textBox61_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet2Home.Text = textBox61.Text;
+        }
+
+        private void textBox60_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet2Away.Text = textBox60.Text;
+        }
+
+        private void textBox59_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet2Time.Text = textBox59.Text;
+        }
+
+        private void textBox64_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet3Home.Text = textBox64.Text;
+        }
+
+        private void textBox63_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet3Away.Text = textBox63.Text;
+        }
+
+        private void textBox62_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet3Time.Text = textBox62.Text;
+        }
+
+        private void textBox67_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet4Home.Text = textBox67.Text;
+        }
+
+        private void textBox66_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet4Away.Text = textBox66.Text;
+        }
+
+        private void textBox65_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet4Time.Text = textBox65.Text;
+        }
+
+        private void textBox68_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblSet.Text = textBox68.Text;
+        }
+
+        private void txtTimeOutHome_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblHomeTimeOut.Text = txtTimeOutHome.Text;
+        }
+
+        private void txtTimeOutAway_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblAwayTimeOut.Text = txtTimeOutAway.Text;
+        }
+
+        private void textBox27_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblHome.Text = txtHome.Text;
+        }
+
+        private void textBox28_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblAway.Text = txtAway.Text;
+        }
+
+        /// <summary>The four finished sets' boxes: home, away and duration of each.</summary>
+        private TextBox[,] SetBoxes()
+        {
+            return new TextBox[,] { { textBox56, textBox57, textBox58 }, { textBox61, textBox60, textBox59 },
+                { textBox64, textBox63, textBox62 }, { textBox67, textBox66, textBox65 } };
+        }
+
+        /// <summary>
+        /// Writes both points and the clock into the box of set whichSet, gives the set to the side
+        /// with more points (to nobody on a tie) and starts the next set from 0.
+        /// </summary>
+        private void button63_Click(object sender, EventArgs e)
+        {
+            if (whichSet <= 4)
+            {
+                SetBoxes()[whichSet - 1, 0].Text = label32.Text;
+                SetBoxes()[whichSet - 1, 1].Text = label35.Text;
+                SetBoxes()[whichSet - 1, 2].Text = label1.Text;
+            }
+            int home = int.Parse(label32.Text), away = int.Parse(label35.Text);
+            if (home > away)
+                AddTo(textBox1, 1);
+            else if (away > home)
+                AddTo(textBox55, 1);
+            label32.Text = label35.Text = txtTimeOutHome.Text = txtTimeOutAway.Text = "0";
+            label1.Text = "00:00";
+            whichSet++;
+            textBox68.Text = whichSet.ToString();
+        }
+
+        private void btnSetCorrection_Click(object sender, EventArgs e)
+        {
+            bool show = !btnSetHomeCorrectPlus.Visible;
+            btnSetHomeCorrectPlus.Visible = btnSetHomeCorrectMinus.Visible = lblHomeCorrection.Visible = show;
+            btnSetAwayCorrectPlus.Visible = btnSetAwayCorrectMinus.Visible = lblAwayCorrection.Visible = show;
+        }
+
+        /// <summary>Wired to both the + and the - button: the sender decides.</summary>
+        private void btnSetHomeCorrectPlus_Click(object sender, EventArgs e)
+        {
+            AddTo(textBox1, sender == btnSetHomeCorrectPlus ? 1 : -1);
+        }
+
+        private void btnSetAwayCorrectPlus_Click(object sender, EventArgs e)
+        {
+            AddTo(textBox55, sender == btnSetAwayCorrectPlus ? 1 : -1);
+        }
+
+        private void btnTimeOutPlusHome_Click(object sender, EventArgs e)
+        {
+            AddTo(txtTimeOutHome, 1);
+        }
+
+        private void btnTimeOutMinusHome_Click(object sender, EventArgs e)
+        {
+            AddTo(txtTimeOutHome, -1);
+        }
+
+        private void btnTimeOutPlusAway_Click(object sender, EventArgs e)
+        {
+            AddTo(txtTimeOutAway, 1);
+        }
+
+        private void btnTimeOutMinusAway_Click(object sender, EventArgs e)
+        {
+            AddTo(txtTimeOutAway, -1);
+        }
+
+        /// <summary>Everything back to the start; an unregistered copy is blocked for 30 seconds first.</summary>
+        private void btnNewGame_Click(object sender, EventArgs e)
+        {
+            if (!registration)
+            {
+                lblWait30Secs.Text = "30";
+                pnlBlock.Visible = true;
+                pnlBlock.BringToFront();
+                timerControlBlock.Start();
+            }
+            timer1.Stop();
+            timer4.Stop();
+            label32.Text = label35.Text = textBox1.Text = textBox55.Text = txtTimeOutHome.Text = txtTimeOutAway.Text = "0";
+            foreach (TextBox box in SetBoxes())
+                box.Text = "";
+            label1.Text = "00:00";
+            serving = 0;
+            ShowServe();
+            whichSet = 1;
+            textBox68.Text = "1";
+        }
+
+        private void timerControlBlock_Tick(object sender, EventArgs e)
+        {
+            int seconds = int.Parse(lblWait30Secs.Text) - 1;
+            lblWait30Secs.Text = seconds.ToString();
+            if (seconds > 0)
+                return;
+            pnlBlock.Visible = false;
+            timerControlBlock.Stop();
+        }
+
+        private void Swap(Control first, Control second)
+        {
+            string text = first.Text;
+            first.Text = second.Text;
+            second.Text = text;
+        }
+
+        /// <summary>Home and away swap names, points, sets, set scores, time-outs, pictures, colours and serve.</summary>
+        private void button64_Click(object sender, EventArgs e)
+        {
+            Swap(txtHome, txtAway);
+            Swap(label32, label35);
+            Swap(textBox1, textBox55);
+            Swap(txtTimeOutHome, txtTimeOutAway);
+            TextBox[,] sets = SetBoxes();
+            for (int set = 0; set < 4; set++)
+                Swap(sets[set, 0], sets[set, 1]);
+            Image homeImage = pictureBox14.Image;
+            SetPicture(1, pictureBox15.Image);
+            SetPicture(2, homeImage);
+            Color homeColor = txtHome.BackColor;
+            panel14.BackColor = txtHome.BackColor = txtAway.BackColor;
+            panel15.BackColor = txtAway.BackColor = homeColor;
+            if (serving > 0)
+                serving = (byte)(3 - serving);
+            ShowServe();
+        }
+
+        private void txtHome_Enter(object sender, EventArgs e)
+        {
+            isWritingTitle = true;
+        }
+
+        private void txtHome_Leave(object sender, EventArgs e)
+        {
+            isWritingTitle = false;
+        }
+
+        // Main board
+
+        /// <summary>Turns the board black with nothing on it, or back on; the button blinks while it is off.</summary>
+        private void btnMainBoardOff_Click(object sender, EventArgs e)
+        {
+            boardOff = !boardOff;
+            mainBoard.pnlBoard.Visible = !boardOff;
+            btnMainBoardOff.Text = boardOff ? "Main Board ON" : "Main Board OFF";
+            btnMainBoardOff.BackColor = Color.White;
+            timerOffScreen.Enabled = boardOff;
+        }
+
+        private void timerOffScreen_Tick(object sender, EventArgs e)
+        {
+            btnMainBoardOff.BackColor = btnMainBoardOff.BackColor == Color.White ? Color.Red : Color.White;
+        }
+
+        private void checkBox3_CheckedChanged(object sender, EventArgs e)
+        {
+            mainBoard.btnMinimize.Visible = mainBoard.btnExit.Visible = !chkHideButtons.Checked;
+            SaveSetting("chkHideButtons");
+        }
+
+        /// <summary>The board's labels and pictures can be dragged until its End Redesign button gives this button back.</summary>
+        private void btnRedesignMainBoard_Click(object sender, EventArgs e)
+        {
+            btnRedesignMainBoard.Enabled = false;
+            mainBoard.StartRedesign();
+        }
+
+        // Clock, timer, horn and shortcuts
+
+        private void button3_Click(object sender, EventArgs e)
+        {
+            timer1.Start();
+            timer4.Stop();
+            period = true;
+            mainBoard.lblClock.Visible = !radioDisable.Checked;
+        }
+
+        /// <summary>Pauses the clock; the board's clock blinks until it starts again.</summary>
+        private void button4_Click(object sender, EventArgs e)
+        {
+            timer1.Stop();
+            timer4.Start();
+        }
+
+        private void button5_Click(object sender, EventArgs e)
+        {
+            label1.Text = "00:00";
+        }
+
+        /// <summary>One second more on the mm:ss clock.</summary>
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            string[] clock = label1.Text.Split(':');
+            deger = int.Parse(clock[0]) * 60 + int.Parse(clock[1]) + 1;
+            label1.Text = (deger / 60).ToString("00") + ":" + (deger % 60).ToString("00");
+        }
+
+        private void label1_TextChanged(object sender, EventArgs e)
+        {
+            if (radioShowTimer.Checked)
+                mainBoard.lblClock.Text = label1.Text;
+        }
+
+        private void timer4_Tick(object sender, EventArgs e)
+        {
+            period = !period;
+            mainBoard.lblClock.Visible = !radioDisable.Checked && (period || !radioShowTimer.Checked);
+        }
+
+        /// <summary>The seconds left in the countdown's min and sec boxes; empty or not a number counts as 0.</summary>
+        private int CountdownSeconds()
+        {
+            int minutes, seconds;
+            int.TryParse(textBox33.Text, out minutes);
+            int.TryParse(textBox29.Text, out seconds);
+            return minutes * 60 + seconds;
+        }
+
+        private void StartCountdown(int seconds)
+        {
+            textBox33.Text = (seconds / 60).ToString();
+            textBox29.Text = (seconds % 60).ToString("00");
+            timer3.Enabled = seconds > 0;
+        }
+
+        private void button26_Click(object sender, EventArgs e)
+        {
+            StartCountdown(CountdownSeconds());
+        }
+
+        private void button27_Click(object sender, EventArgs e)
+        {
+            timer3.Stop();
+        }
+
+        private void button28_Click(object sender, EventArgs e)
+        {
+            StartCountdown((int)numericUpDown4.Value);
+        }
+
+        private void button29_Click(object sender, EventArgs e)
+        {
+            StartCountdown((int)numericUpDown5.Value * 60);
+        }
+
+        /// <summary>One second less; at zero the countdown stops and the horn sounds.</summary>
+        private void timer3_Tick(object sender, EventArgs e)
+        {
+            int seconds = CountdownSeconds() - 1;
+            StartCountdown(Math.Max(0, seconds));
+            if (seconds <= 0)
+                button38_Click(sender, e);
+        }
+
+        private void numericUpDown4_ValueChanged(object sender, EventArgs e)
+        {
+            SaveSetting("numericUpDown4");
+        }
+
+        private void numericUpDown5_ValueChanged(object sender, EventArgs e)
+        {
+            SaveSetting("numericUpDown5");
+        }
+
+        /// <summary>Plays the chosen .wav, else the built-in horn.</summary>
+        private void button38_Click(object sender, EventArgs e)
+        {
+            SoundPlayer player = hornFile == "" ? new SoundPlayer(Properties.Resources.horn) : new SoundPlayer(hornFile);
+            player.Play();
+        }
+
+        private void button75_Click(object sender, EventArgs e)
+        {
+            openFileDialog2.ShowDialog();
+        }
+
+        private void openFileDialog2_FileOk(object sender, CancelEventArgs e)
+        {
+            hornFile = openFileDialog2.FileName;
+            textBox71.Text = Path.GetFileName(hornFile);
+            SaveSetting("Horn");
+        }
+
+        private void button69_Click(object sender, EventArgs e)
+        {
+            hornFile = "";
+            textBox71.Text = "Default";
+            SaveSetting("Horn");
+        }
+
+        /// <summary>The shortcut keys (textBox30-34) start or pause the clock or give a point, unless a team name is being typed.</summary>
+        private void Form3_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (isWritingTitle)
+                return;
+            string key = char.ToUpper(e.KeyChar).ToString();
+            if (key == textBox30.Text)
+                button3_Click(sender, e);
+            else if (key == textBox31.Text)
+                button4_Click(sender, e);
+            else if (key == textBox32.Text)
+                button20_Click(sender, e);
+            else if (key == textBox34.Text)
+                button21_Click(sender, e);
+            else
+                return;
+            e.Handled = true;
+        }
+
+        /// <summary>A shortcut key is marked handled, so a focused button is not pressed by it too.</summary>
+        private void Form3_KeyDown(object sender, KeyEventArgs e)
+        {
+            e.Handled = IsShortcut(e);
+        }
+
+        private void Form3_KeyUp(object sender, KeyEventArgs e)
+        {
+            e.Handled = IsShortcut(e);
+        }
+
+        private bool IsShortcut(KeyEventArgs e)
+        {
+            string key = e.KeyCode == Keys.Space ? " " : ((char)e.KeyValue).ToString();
+            return !isWritingTitle && new[] { textBox30.Text, textBox31.Text, textBox32.Text, textBox34.Text }.Contains(key);
+        }
+
+        private void textBox30_TextChanged(object sender, EventArgs e)
+        {
+            label65.Visible = textBox30.Text == " ";
+        }
+
+        private void textBox31_TextChanged(object sender, EventArgs e)
+        {
+            label66.Visible = textBox31.Text == " ";
+        }
+
+        private void textBox32_TextChanged(object sender, EventArgs e)
+        {
+            label67.Visible = textBox32.Text == " ";
+        }
+
+        private void textBox34_TextChanged(object sender, EventArgs e)
+        {
+            label73.Visible = textBox34.Text == " ";
+        }
+
+        /// <summary>A shortcut box left empty gets its saved key back.</summary>
+        private void textBox30_Leave(object sender, EventArgs e)
+        {
+            TextBox box = (TextBox)sender;
+            if (box.Text == "")
+                box.Text = Setting(box.Name);
+        }
+
+        private void button2_Click(object sender, EventArgs e)
+        {
+            SaveSetting("textBox30");
+            SaveSetting("textBox31");
+            SaveSetting("textBox32");
+            SaveSetting("textBox34");
+        }
+
+        // Settings
+
+        /// <summary>The settings as the controls hold them now, by the names they are saved under.</summary>
+        private Dictionary<string, string> ControlSettings()
+        {
+            return new Dictionary<string, string>
+            {
+                { "textBox30", textBox30.Text }, { "textBox31", textBox31.Text }, { "textBox32", textBox32.Text }, { "textBox34", textBox34.Text },
+                { "numericUpDown4", numericUpDown4.Value.ToString() }, { "numericUpDown5", numericUpDown5.Value.ToString() },
+                { "Horn", hornFile }, { "HomePicture", homePicture }, { "AwayPicture", awayPicture }, { "Logo", logoPicture },
+                { "HomeColor", txtHome.BackColor.ToArgb().ToString() }, { "AwayColor", txtAway.BackColor.ToArgb().ToString() },
+                { "Font", dataforfont.ToString() },
+                { "ClockView", radioShowTimer.Checked ? "Timer" : radioShowSystemClock.Checked ? "SystemClock" : "Disable" },
+                { "txtFreeText", txtFreeText.Text }, { "chkSlide", chkSlide.Checked.ToString() }, { "txtSet", txtSet.Text },
+                { "chkHideButtons", chkHideButtons.Checked.ToString() }, { "listBox1", string.Join("|", listBox1.Items.Cast<object>()) }
+            };
+        }
+
+        private void SaveSetting(string name)
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(SettingsKey))
+                key.SetValue(name, ControlSettings()[name]);
+        }
+
+        /// <summary>The saved value of a setting, else its value at first start.</summary>
+        private string Setting(string name)
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(SettingsKey))
+                return (key == null ? null : key.GetValue(name) as string) ?? factorySettings[name];
+        }
+
+        /// <summary>A saved picture file, or the default picture when there is none.</summary>
+        private Image PictureFile(string path)
+        {
+            return File.Exists(path) ? Image.FromFile(path) : Properties.Resources.volleyballNew;
+        }
+
+        /// <summary>Applies every setting, saved or from first start, to the controls and so to the board.</summary>
+        private void LoadSettings()
+        {
+            textBox30.Text = Setting("textBox30");
+            textBox31.Text = Setting("textBox31");
+            textBox32.Text = Setting("textBox32");
+            textBox34.Text = Setting("textBox34");
+            numericUpDown4.Value = decimal.Parse(Setting("numericUpDown4"));
+            numericUpDown5.Value = decimal.Parse(Setting("numericUpDown5"));
+            hornFile = Setting("Horn");
+            textBox71.Text = hornFile == "" ? "Default" : Path.GetFileName(hornFile);
+            homePicture = Setting("HomePicture");
+            awayPicture = Setting("AwayPicture");
+            logoPicture = Setting("Logo");
+            SetPicture(1, PictureFile(homePicture));
+            SetPicture(2, PictureFile(awayPicture));
+            SetPicture(3, PictureFile(logoPicture));
+            panel14.BackColor = txtHome.BackColor = Color.FromArgb(int.Parse(Setting("HomeColor")));
+            panel15.BackColor = txtAway.BackColor = Color.FromArgb(int.Parse(Setting("AwayColor")));
+            new[] { radioButton9, radioButton8, radioButton23, radioButton22 }[int.Parse(Setting("Font")) - 1].Checked = true;
+            (Setting("ClockView") == "Timer" ? radioShowTimer : Setting("ClockView") == "SystemClock" ? radioShowSystemClock : radioDisable).Checked = true;
+            txtFreeText.Text = Setting("txtFreeText");
+            chkSlide.Checked = bool.Parse(Setting("chkSlide"));
+            txtSet.Text = Setting("txtSet");
+            mainBoard.lblSetTitle.Text = txtSet.Text;
+            chkHideButtons.Checked = bool.Parse(Setting("chkHideButtons"));
+            listBox1.Items.Clear();
+            listBox1.Items.AddRange(Setting("listBox1").Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries));
+            mainBoard.ApplyLayout();
+        }
+
+        private void btnExportSettings_Click(object sender, EventArgs e)
+        {
+            saveFileDialog3.ShowDialog();
+        }
+
+        /// <summary>Writes the saved settings as name=value lines.</summary>
+        private void saveFileDialog3_FileOk(object sender, CancelEventArgs e)
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(SettingsKey))
+                File.WriteAllLines(saveFileDialog3.FileName, key.GetValueNames().Select(name => name + "=" + key.GetValue(name)));
+        }
+
+        private void btnImportSettings_Click(object sender, EventArgs e)
+        {
+            openFileDialog4.ShowDialog();
+        }
+
+        private void openFileDialog4_FileOk(object sender, CancelEventArgs e)
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(SettingsKey))
+                foreach (string line in File.ReadAllLines(openFileDialog4.FileName))
+                {
+                    int equals = line.IndexOf('=');
+                    if (equals > 0)
+                        key.SetValue(line.Substring(0, equals), line.Substring(equals + 1));
+                }
+            LoadSettings();
+        }
+
+        private void button65_Click(object sender, EventArgs e)
+        {
+            if (MessageBox.Show("Reset all settings to factory settings?", "Reset to Factory Settings", MessageBoxButtons.YesNo) != DialogResult.Yes)
+                return;
+            Registry.CurrentUser.DeleteSubKeyTree(SettingsKey, false);
+            LoadSettings();
+        }
+
+        // Design
+
+        private void textBox2_TextChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblFreeText.Text = txtFreeText.Text;
+        }
+
+        private void txtFreeText_Leave(object sender, EventArgs e)
+        {
+            SaveSetting("txtFreeText");
+        }
+
+        private void checkBox5_CheckedChanged(object sender, EventArgs e)
+        {
+            timer5.Enabled = chkSlide.Checked;
+            if (!chkSlide.Checked)
+                mainBoard.ApplyLayout();
+            SaveSetting("chkSlide");
+        }
+
+        /// <summary>Moves the board's free text a step left; once it has left the screen it comes back in from the right.</summary>
+        private void timer5_Tick(object sender, EventArgs e)
+        {
+            Label freeText = mainBoard.lblFreeText;
+            freeText.Left = freeText.Right < 0 ? mainBoard.pnlBoard.Width : freeText.Left - 10;
+        }
+
+        private void SetNumberFont(RadioButton radio, int font)
+        {
+            if (!radio.Checked)
+                return;
+            dataforfont = font;
+            mainBoard.ApplyFont();
+            SaveSetting("Font");
+        }
+
+        private void radioButton9_CheckedChanged(object sender, EventArgs e)
+        {
+            SetNumberFont(radioButton9, 1);
+        }
+
+        private void radioButton8_CheckedChanged(object sender, EventArgs e)
+        {
+            SetNumberFont(radioButton8, 2);
+        }
+
+        private void radioButton23_CheckedChanged(object sender, EventArgs e)
+        {
+            SetNumberFont(radioButton23, 3);
+        }
+
+        private void radioButton22_CheckedChanged(object sender, EventArgs e)
+        {
+            SetNumberFont(radioButton22, 4);
+        }
+
+        /// <summary>Wired to Show Timer and Show System Clock: the board's clock shows label1 or the time of day.</summary>
+        private void radioShowTimer_CheckedChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblClock.Text = radioShowTimer.Checked ? label1.Text : DateTime.Now.ToString("HH:mm");
+            SaveSetting("ClockView");
+        }
+
+        private void radioButton21_CheckedChanged(object sender, EventArgs e)
+        {
+            mainBoard.lblClock.Visible = !radioDisable.Checked;
+            SaveSetting("ClockView");
+        }
+
+        private void timer6_Tick(object sender, EventArgs e)
+        {
+            if (radioShowSystemClock.Checked)
+                mainBoard.lblClock.Text = DateTime.Now.ToString("HH:mm");
+        }
+
+        private void button71_Click(object sender, EventArgs e)
+        {
+            whichPicture = 1;
+            openFileDialog1.ShowDialog();
+        }
+
+        private void button73_Click(object sender, EventArgs e)
+        {
+            whichPicture = 2;
+            openFileDialog1.ShowDialog();
+        }
+
+        private void btnScoredisplayLogo_Click(object sender, EventArgs e)
+        {
+            whichPicture = 3;
+            openFileDialog1.ShowDialog();
+        }
+
+        /// <summary>Puts a picture on home (1), away (2) or the logo (3), in the control panel and on the board.</summary>
+        private void SetPicture(byte which, Image image)
+        {
+            if (which == 1)
+                pictureBox14.Image = pictureBox8.Image = mainBoard.picHome.Image = image;
+            else if (which == 2)
+                pictureBox15.Image = pictureBox10.Image = mainBoard.picAway.Image = image;
+            else
+                pictureBox9.Image = mainBoard.picLogo.Image = image;
+        }
+
+        private void openFileDialog1_FileOk(object sender, CancelEventArgs e)
+        {
+            SetPicture(whichPicture, Image.FromFile(openFileDialog1.FileName));
+            if (whichPicture == 1)
+                homePicture = openFileDialog1.FileName;
+            else if (whichPicture == 2)
+                awayPicture = openFileDialog1.FileName;
+            else
+                logoPicture = openFileDialog1.FileName;
+            SaveSetting(whichPicture == 1 ? "HomePicture" : whichPicture == 2 ? "AwayPicture" : "Logo");
+        }
+
+        private void button72_Click(object sender, EventArgs e)
+        {
+            homePicture = awayPicture = logoPicture = "";
+            for (byte which = 1; which <= 3; which++)
+                SetPicture(which, Properties.Resources.volleyballNew);
+            SaveSetting("HomePicture");
+            SaveSetting("AwayPicture");
+            SaveSetting("Logo");
+        }
+
+        private void button92_Click(object sender, EventArgs e)
+        {
+            if (colorDialog1.ShowDialog() != DialogResult.OK)
+                return;
+            panel14.BackColor = txtHome.BackColor = colorDialog1.Color;
+            SaveSetting("HomeColor");
+        }
+
+        private void button91_Click(object sender, EventArgs e)
+        {
+            if (colorDialog2.ShowDialog() != DialogResult.OK)
+                return;
+            panel15.BackColor = txtAway.BackColor = colorDialog2.Color;
+            SaveSetting("AwayColor");
+        }
+
+        private void btnSaveTitles_Click(object sender, EventArgs e)
+        {
+            mainBoard.lblSetTitle.Text = txtSet.Text;
+            SaveSetting("txtSet");
+        }
+
+        // Teams
+
+        /// <summary>The teams database, teams.db in the program's folder, opened.</summary>
+        private SQLiteConnection OpenTeams()
+        {
+            SQLiteConnection connection = new SQLiteConnection("Data Source=" + Path.Combine(Application.StartupPath, "teams.db"));
+            connection.Open();
+            return connection;
+        }
+
+        /// <summary>Lists the teams' names in listBox, their ids as values, with none selected.</summary>
+        private void FillTeams(ListBox listBox)
+        {
+            DataTable teams = new DataTable();
+            using (SQLiteConnection connection = OpenTeams())
+                new SQLiteDataAdapter("SELECT id, name FROM teams ORDER BY name", connection).Fill(teams);
+            listBox.DisplayMember = "name";
+            listBox.ValueMember = "id";
+            listBox.DataSource = teams;
+            listBox.SelectedIndex = -1;
+        }
+
+        /// <summary>The team's logo, or null when it has none.</summary>
+        private Image TeamLogo(object id)
+        {
+            using (SQLiteConnection connection = OpenTeams())
+            {
+                SQLiteCommand command = new SQLiteCommand("SELECT logo FROM teams WHERE id = @id", connection);
+                command.Parameters.AddWithValue("@id", id);
+                byte[] logo = command.ExecuteScalar() as byte[];
+                return logo == null ? null : Image.FromStream(new MemoryStream(logo));
+            }
+        }
+
+        private void btnAddTeam_Click(object sender, EventArgs e)
+        {
+            if (txtAddTeam.Text.Trim() == "")
+            {
+                MessageBox.Show("Please enter a team name.", Properties.Resources.addTeam);
+                return;
+            }
+            MemoryStream logo = new MemoryStream();
+            if (imagePath != "")
+                pictureBox13.Image.Save(logo, ImageFormat.Png);
+            using (SQLiteConnection connection = OpenTeams())
+            {
+                SQLiteCommand command = new SQLiteCommand("INSERT INTO teams(name, logo) VALUES(@name, @logo)", connection);
+                command.Parameters.AddWithValue("@name", txtAddTeam.Text.Trim());
+                command.Parameters.AddWithValue("@logo", imagePath == "" ? (object)DBNull.Value : logo.ToArray());
+                command.ExecuteNonQuery();
+            }
+            btnAddTeamClear_Click(sender, e);
+            FillTeams(listBox2);
+        }
+
+        private void btnAddTeamClear_Click(object sender, EventArgs e)
+        {
+            txtAddTeam.Text = "";
+            imagePath = "";
+            pictureBox13.Image = null;
+        }
+
+        private void btnSetImage_Click(object sender, EventArgs e)
+        {
+            openFileDialog6.ShowDialog();
+        }
+
+        private void openFileDialog6_FileOk(object sender, CancelEventArgs e)
+        {
+            imagePath = openFileDialog6.FileName;
+            pictureBox13.Image = Image.FromFile(imagePath);
+        }
+
+        private void listBox2_SelectedValueChanged(object sender, EventArgs e)
+        {
+            pictureBox16.Image = listBox2.SelectedValue == null ? null : TeamLogo(listBox2.SelectedValue);
+        }
+
+        private void btnDeleteTeam_Click(object sender, EventArgs e)
+        {
+            if (listBox2.SelectedValue == null)
+                return;
+            using (SQLiteConnection connection = OpenTeams())
+            {
+                SQLiteCommand command = new SQLiteCommand("DELETE FROM teams WHERE id = @id", connection);
+                command.Parameters.AddWithValue("@id", listBox2.SelectedValue);
+                command.ExecuteNonQuery();
+            }
+            FillTeams(listBox2);
+        }
+
+        private void OpenTeamPicker(bool home)
+        {
+            selectedTeamIsHome = home;
+            FillTeams(listBox3);
+            pnlSelectTeam.Visible = true;
+            pnlSelectTeam.BringToFront();
+        }
+
+        private void btnSelectTeamHome_Click(object sender, EventArgs e)
+        {
+            OpenTeamPicker(true);
+        }
+
+        private void btnSelectTeamAway_Click(object sender, EventArgs e)
+        {
+            OpenTeamPicker(false);
+        }
+
+        /// <summary>Puts the chosen team's name and logo on the side the picker was opened for.</summary>
+        private void btnSelectTeam_Click(object sender, EventArgs e)
+        {
+            if (listBox3.SelectedValue == null)
+                return;
+            (selectedTeamIsHome ? txtHome : txtAway).Text = listBox3.GetItemText(listBox3.SelectedItem);
+            SetPicture(selectedTeamIsHome ? (byte)1 : (byte)2, TeamLogo(listBox3.SelectedValue) ?? Properties.Resources.volleyballNew);
+            pnlSelectTeam.Visible = false;
+        }
+
+        private void btnSelectTeamClose_Click(object sender, EventArgs e)
+        {
+            pnlSelectTeam.Visible = false;
+        }
+
+        private void btnExportNames_Click(object sender, EventArgs e)
+        {
+            saveFileDialog4.ShowDialog();
+        }
+
+        private void saveFileDialog4_FileOk(object sender, CancelEventArgs e)
+        {
+            File.WriteAllLines(saveFileDialog4.FileName, new[] { "Home=" + txtHome.Text, "Away=" + txtAway.Text });
+        }
+
+        private void btnImportNames_Click(object sender, EventArgs e)
+        {
+            openFileDialog5.ShowDialog();
+        }
+
+        private void openFileDialog5_FileOk(object sender, CancelEventArgs e)
+        {
+            foreach (string line in File.ReadAllLines(openFileDialog5.FileName))
+            {
+                if (line.StartsWith("Home="))
+                    txtHome.Text = line.Substring(5);
+                else if (line.StartsWith("Away="))
+                    txtAway.Text = line.Substring(5);
+            }
+        }
+
+        // Video
+
+        private void btnVideoAdd_Click(object sender, EventArgs e)
+        {
+            openFileDialog3.ShowDialog();
+        }
+
+        private void openFileDialog3_FileOk(object sender, CancelEventArgs e)
+        {
+            listBox1.Items.AddRange(openFileDialog3.FileNames);
+            SaveSetting("listBox1");
+        }
+
+        private void btnVideoDelete_Click(object sender, EventArgs e)
+        {
+            if (listBox1.SelectedIndex < 0)
+                return;
+            listBox1.Items.RemoveAt(listBox1.SelectedIndex);
+            SaveSetting("listBox1");
+        }
+
+        private void listBox1_SelectedValueChanged(object sender, EventArgs e)
+        {
+            textBox2.Text = Convert.ToString(listBox1.SelectedItem);
+        }
+
+        /// <summary>Says so when no video is chosen.</summary>
+        private bool NoVideoChosen()
+        {
+            if (textBox2.Text != "")
+                return false;
+            MessageBox.Show("Please select a video from the list.", Properties.Resources.tabVideo);
+            return true;
+        }
+
+        private void btnPlayPreview_Click(object sender, EventArgs e)
+        {
+            if (NoVideoChosen())
+                return;
+            axWindowsMediaPlayer1.settings.mute = true;
+            axWindowsMediaPlayer1.URL = textBox2.Text;
+            axWindowsMediaPlayer1.Ctlcontrols.play();
+        }
+
+        /// <summary>Shows the board's player over the board and plays the video there with sound.</summary>
+        private void btnPlayMain_Click(object sender, EventArgs e)
+        {
+            if (NoVideoChosen())
+                return;
+            mainBoard.axWindowsMediaPlayer1.Visible = true;
+            mainBoard.axWindowsMediaPlayer1.BringToFront();
+            mainBoard.axWindowsMediaPlayer1.settings.mute = false;
+            mainBoard.axWindowsMediaPlayer1.URL = textBox2.Text;
+            mainBoard.axWindowsMediaPlayer1.Ctlcontrols.play();
+        }
+
+        private void btnVideoStop_Click(object sender, EventArgs e)
+        {
+            axWindowsMediaPlayer1.Ctlcontrols.stop();
+            mainBoard.axWindowsMediaPlayer1.Ctlcontrols.stop();
+            mainBoard.axWindowsMediaPlayer1.Visible = false;
+        }
+
+        // Web remote
+
+        /// <summary>Starts the web remote with a new PIN, or stops it.</summary>
+        private void btnWebRemote_Click(object sender, EventArgs e)
+        {
+            if (webRemote != null)
+            {
+                webRemote.Close();
+                webRemote = null;
+                pnlWebRemote.Visible = false;
+                btnWebRemote.Text = "Start";
+                return;
+            }
+            webRemoteKey = new Random().Next(1000, 10000).ToString();
+            lblWebRemoteKey.Text = "PIN: " + webRemoteKey;
+            webRemote = new HttpListener();
+            webRemote.Prefixes.Add(Prefix);
+            webRemote.Start();
+            new Thread(WebRemoteListen) { IsBackground = true }.Start(webRemote);
+            txtWebRemoteUrl.Text = "http://" + Dns.GetHostAddresses(Dns.GetHostName()).First(address => address.AddressFamily == AddressFamily.InterNetwork) + ":3070/";
+            pnlWebRemote.Visible = true;
+            btnWebRemote.Text = "Stop";
+        }
+
+        /// <summary>Answers each request with the remote's page, made on the UI thread, until the listener is closed.</summary>
+        private void WebRemoteListen(object listener)
+        {
+            HttpListener webListener = (HttpListener)listener;
+            while (webListener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = webListener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return; // Stop closed the listener.
+                }
+                string page = (string)Invoke(new Func<string, string, string>(WebRemotePage), context.Request.QueryString["pin"], context.Request.QueryString["cmd"]);
+                byte[] bytes = Encoding.UTF8.GetBytes(page);
+                context.Response.ContentType = "text/html; charset=utf-8";
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+        }
+
+        /// <summary>
+        /// Without the right PIN the page asks for it. With it, a command runs the same handler as its
+        /// button on the control panel, and the page shows both names and points.
+        /// </summary>
+        private string WebRemotePage(string pin, string command)
+        {
+            if (pin != webRemoteKey)
+                return "<html><body><form>" + (pin == null ? "" : "<p>Wrong PIN</p>") + "PIN: <input name=pin> <button>OK</button></form></body></html>";
+            Dictionary<string, EventHandler> commands = new Dictionary<string, EventHandler>
+            {
+                { "Home +1", button20_Click }, { "Home -1", button24_Click }, { "Away +1", button21_Click }, { "Away -1", button25_Click },
+                { "Clock Start", button3_Click }, { "Clock Pause", button4_Click }, { "Horn", button38_Click }
+            };
+            EventHandler handler;
+            if (command != null && commands.TryGetValue(command, out handler))
+            {
+                handler(this, EventArgs.Empty);
+                lblWebRemoteStatus.Text = command;
+            }
+            return "<html><head><meta name=viewport content=\"width=device-width\"></head><body><h2>" + HttpUtility.HtmlEncode(txtHome.Text)
+                + " " + label32.Text + " : " + label35.Text + " " + HttpUtility.HtmlEncode(txtAway.Text) + "</h2><form><input type=hidden name=pin value="
+                + webRemoteKey + ">" + string.Concat(commands.Keys.Select(name => "<button name=cmd value=\"" + name + "\">" + name + "</button> "))
+                + "</form></body></html>";
+        }
+
+        private void btnWebRemoteOpenLink_Click(object sender, EventArgs e)
+        {
+            Process.Start(txtWebRemoteUrl.Text);
+        }
+
+        // Licence and registration
+
+        private void linkLabel4_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            btnLicense_Click(sender, e);
+        }
+
+        /// <summary>Restarts the program in the admin role, where the activation code can be entered.</summary>
+        private void button74_Click(object sender, EventArgs e)
+        {
+            Process.Start(new ProcessStartInfo { FileName = Application.ExecutablePath, Verb = "runas", UseShellExecute = true });
+            Application.Exit();
+        }
+
+        private void button43_Click(object sender, EventArgs e)
+        {
+            if (textBox38.Text.Trim() == "")
+            {
+                MessageBox.Show("Please enter the activation code.", Properties.Resources.tabRegister);
+                return;
+            }
+            Licensing.License license = new Licensing.License();
+            if (!license.Activate(textBox38.Text))
+            {
+                MessageBox.Show("Invalid activation code.", Properties.Resources.tabRegister);
+                return;
+            }
+            lic = license;
+            registration = license.RemainingDays() > 0;
+            AppText = "Volleyball Scoredisplay";
+            pnlBlock.Visible = false;
+            timerControlBlock.Stop();
+            MessageBox.Show("Thank you for registering.", Properties.Resources.tabRegister);
+        }
+
+        // Links and language
+
+        private void button13_Click_1(object sender, EventArgs e)
+        {
+            Process.Start(linkLabel1.Text + "/register");
+        }
+
+        private void button66_Click(object sender, EventArgs e)
+        {
+            Process.Start(linkLabel1.Text + "/help/extend-display");
+        }
+
+        private void linkLabel1_LinkClicked_1(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            Process.Start(linkLabel1.Text);
+        }
+
+        private void button12_Click_1(object sender, EventArgs e)
+        {
+            Process.Start(linkLabel1.Text);
+        }
+
+        private void button2_Click_1(object sender, EventArgs e)
+        {
+            Process.Start("mailto:" + textBox69.Text);
+        }
+
+        private void button98_Click(object sender, EventArgs e)
+        {
+            MessageBox.Show("Extend the desktop (not duplicate) so the main board gets a screen of its own.\r\n"
+                + "Give the projector or TV its native resolution.\r\n"
+                + "Connect the second screen before starting the program: the main board opens on it.", button98.Text);
+        }
+
+        private void cboxLanguage_SelectedValueChanged(object sender, EventArgs e)
+        {
+            string[] cultures = { "en", "de", "es", "it", "pt", "tr" };
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo(cultures[cboxLanguage.SelectedIndex]);
+            GetNames();
+        }
+
+        private void timerLabelUpdate_Tick(object sender, EventArgs e)
+        {
+            lblAppUpdate.Visible = false;
+            timerLabelUpdate.Stop();
         }
     }
 }

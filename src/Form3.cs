@@ -1473,7 +1473,7 @@ namespace LanteTix
         /// <summary>The teams database, teams.db in the program's folder, opened.</summary>
         private SQLiteConnection OpenTeams()
         {
-            SQLiteConnection connection = new SQLiteConnection("Data Source=" + Path.Combine(Application.StartupPath, "teams.db"));
+            SQLiteConnection connection = new SQLiteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "teams.db"));
             connection.Open();
             return connection;
         }

@@ -624,7 +624,8 @@ namespace LanteTix
 
         /// <summary>
         /// Shows the main board, fills the captions, applies the saved settings and opens the teams
-        /// database. Activation code entry is enabled only in the admin role.
+        /// database. Activation code entry is enabled, and the note with the restart button over it
+        /// hidden, only in the admin role.
         /// </summary>
         private void Form3_Load(object sender, EventArgs e)
         {
@@ -635,7 +636,15 @@ namespace LanteTix
             LoadSettings();
             btnSetHomeCorrectPlus.Visible = btnSetHomeCorrectMinus.Visible = lblHomeCorrection.Visible = false;
             btnSetAwayCorrectPlus.Visible = btnSetAwayCorrectMinus.Visible = lblAwayCorrection.Visible = false;
-            textBox38.Enabled = button43.Enabled = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+            // Typing into these boxes fires no shortcut either, as typing a team name does not.
+            foreach (TextBox box in new[] { txtAddTeam, txtFreeText, txtSet, textBox29, textBox33, textBox30, textBox31, textBox32, textBox34, textBox38 })
+            {
+                box.Enter += new EventHandler(txtHome_Enter);
+                box.Leave += new EventHandler(txtHome_Leave);
+            }
+            bool admin = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+            textBox38.Enabled = button43.Enabled = admin;
+            panel11.Visible = !admin;
             using (SQLiteConnection connection = OpenTeams())
                 new SQLiteCommand("CREATE TABLE IF NOT EXISTS teams(id INTEGER PRIMARY KEY, name TEXT, logo BLOB)", connection).ExecuteNonQuery();
             FillTeams(listBox2);
@@ -932,6 +941,7 @@ namespace LanteTix
             }
             timer1.Stop();
             timer4.Stop();
+            mainBoard.lblClock.Visible = !radioDisable.Checked;
             label32.Text = label35.Text = textBox1.Text = textBox55.Text = txtTimeOutHome.Text = txtTimeOutAway.Text = "0";
             foreach (TextBox box in SetBoxes())
                 box.Text = "";
@@ -1274,6 +1284,7 @@ namespace LanteTix
             new[] { radioButton9, radioButton8, radioButton23, radioButton22 }[int.Parse(Setting("Font")) - 1].Checked = true;
             (Setting("ClockView") == "Timer" ? radioShowTimer : Setting("ClockView") == "SystemClock" ? radioShowSystemClock : radioDisable).Checked = true;
             txtFreeText.Text = Setting("txtFreeText");
+            mainBoard.lblFreeText.Text = txtFreeText.Text;
             chkSlide.Checked = bool.Parse(Setting("chkSlide"));
             txtSet.Text = Setting("txtSet");
             mainBoard.lblSetTitle.Text = txtSet.Text;

@@ -51,12 +51,32 @@ namespace LanteTix.Tests
         }
 
         /// <summary>Runs one of Form3's handlers, with the control it is wired to, or sender, as sender.</summary>
-        public void Call(string handler, object sender = null)
+        public void Call(string handler, object sender = null, EventArgs args = null)
         {
             MethodInfo method = typeof(Form3).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
             Type argsType = method.GetParameters()[1].ParameterType;
-            object args = argsType == typeof(EventArgs) ? EventArgs.Empty : Activator.CreateInstance(argsType, NewArgs(argsType));
+            if (args == null)
+                args = argsType == typeof(EventArgs) ? EventArgs.Empty : (EventArgs)Activator.CreateInstance(argsType, NewArgs(argsType));
             method.Invoke(Form, new[] { sender ?? Form, args });
+        }
+
+        /// <summary>Runs handler with the named control (or timer) as sender, as the program wires it.</summary>
+        public void Press(string handler, string sender)
+        {
+            Call(handler, Get<object>(sender));
+        }
+
+        /// <summary>Gives the named file dialog a file and runs its FileOk handler, as when a user picks it.</summary>
+        public void Pick(string dialog, string file)
+        {
+            FileDialog fileDialog = Get<FileDialog>(dialog);
+            fileDialog.FileName = file;
+            Call(dialog + "_FileOk", fileDialog);
+        }
+
+        public void SetText(string control, string text)
+        {
+            Get<Control>(control).Text = text;
         }
 
         private static object[] NewArgs(Type argsType)
@@ -70,9 +90,9 @@ namespace LanteTix.Tests
 
         /// <summary>
         /// Runs action; each modal dialog that opens meanwhile (a message box, the licence dialog) is
-        /// answered with result. Returns the captions of the dialogs answered.
+        /// answered with result, after open (if given) has seen it. Returns the captions of the dialogs answered.
         /// </summary>
-        public static List<string> Answer(DialogResult result, Action action)
+        public static List<string> Answer(DialogResult result, Action action, Action<Form> open = null)
         {
             List<string> captions = new List<string>();
             Timer timer = new Timer { Interval = 50 };
@@ -81,6 +101,7 @@ namespace LanteTix.Tests
                 foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                 {
                     captions.Add(dialog.Text);
+                    open?.Invoke(dialog);
                     dialog.DialogResult = result;
                 }
             };
@@ -94,6 +115,27 @@ namespace LanteTix.Tests
                 timer.Dispose();
             }
             return captions;
+        }
+
+        /// <summary>Runs until done() holds, pumping the UI thread's messages, for at most ten seconds.</summary>
+        public static bool PumpUntil(Func<bool> done)
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 10000)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return done();
+        }
+
+        /// <summary>A 4x4 PNG file in the temp folder.</summary>
+        public static string NewPng()
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lantetix-test-logo.png");
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(4, 4))
+                bitmap.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+            return path;
         }
 
         public void Dispose()

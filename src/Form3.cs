@@ -874,11 +874,12 @@ namespace LanteTix
         /// </summary>
         private void button63_Click(object sender, EventArgs e)
         {
+            TextBox[,] sets = SetBoxes();
             if (whichSet <= 4)
             {
-                SetBoxes()[whichSet - 1, 0].Text = label32.Text;
-                SetBoxes()[whichSet - 1, 1].Text = label35.Text;
-                SetBoxes()[whichSet - 1, 2].Text = label1.Text;
+                sets[whichSet - 1, 0].Text = label32.Text;
+                sets[whichSet - 1, 1].Text = label35.Text;
+                sets[whichSet - 1, 2].Text = label1.Text;
             }
             int home = int.Parse(label32.Text), away = int.Parse(label35.Text);
             if (home > away)

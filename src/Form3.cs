@@ -613,6 +613,7 @@ namespace LanteTix
             lblTimeOutHome.Text = Properties.Resources.btnTimeOut;
             lblTimeOutAway.Text = Properties.Resources.btnTimeOut;
         }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

@@ -1025,10 +1025,14 @@ namespace LanteTix
             SaveSetting("chkHideButtons");
         }
 
-        /// <summary>The board's labels and pictures can be dragged until its End Redesign button gives this button back.</summary>
+        /// <summary>
+        /// The board's labels and pictures, the sliding free text back in its saved place, can be dragged until its
+        /// End Redesign button gives this button back.
+        /// </summary>
         private void btnRedesignMainBoard_Click(object sender, EventArgs e)
         {
             btnRedesignMainBoard.Enabled = false;
+            mainBoard.ApplyLayout();
             mainBoard.StartRedesign();
         }
 
@@ -1356,6 +1360,8 @@ namespace LanteTix
         /// <summary>Moves the board's free text a step left; once it has left the screen it comes back in from the right.</summary>
         private void timer5_Tick(object sender, EventArgs e)
         {
+            if (!btnRedesignMainBoard.Enabled)
+                return; // Paused in its saved place while the board is redesigned, so End Redesign saves that place.
             Label freeText = mainBoard.lblFreeText;
             freeText.Left = freeText.Right < 0 ? mainBoard.pnlBoard.Width : freeText.Left - 10;
         }
@@ -1733,11 +1739,21 @@ namespace LanteTix
                 {
                     return; // Stop closed the listener.
                 }
-                string page = (string)Invoke(new Func<string, string, string>(WebRemotePage), context.Request.QueryString["pin"], context.Request.QueryString["cmd"]);
-                byte[] bytes = Encoding.UTF8.GetBytes(page);
-                context.Response.ContentType = "text/html; charset=utf-8";
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
+                try
+                {
+                    string page = (string)Invoke(new Func<string, string, string>(WebRemotePage), context.Request.QueryString["pin"], context.Request.QueryString["cmd"]);
+                    // After a command the browser is sent on to the page without it, so reloading the page runs no command again.
+                    if (context.Request.QueryString["cmd"] != null && context.Request.QueryString["pin"] == webRemoteKey)
+                        context.Response.Redirect("?pin=" + webRemoteKey);
+                    byte[] bytes = Encoding.UTF8.GetBytes(page);
+                    context.Response.ContentType = "text/html; charset=utf-8";
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    context.Response.Abort(); // The client left before its answer, or its command failed: only this request is dropped.
+                }
             }
         }
 

@@ -67,13 +67,18 @@ namespace LanteTix.Tests
         {
             using (App first = new App())
             {
-                Label home = first.Board.lblHome;
-                Point start = home.Location;
+                Label home = first.Board.lblHome, freeText = first.Board.lblFreeText;
+                Point start = home.Location, text = freeText.Location;
                 Drag(home, 30, 20);
                 Assert.Equal(start, home.Location);
 
                 Button redesign = first.Form.btnRedesignMainBoard;
+                // The sliding free text waits in its saved place while the board is redesigned.
+                first.Get<CheckBox>("chkSlide").Checked = true;
+                first.Press("timer5_Tick", "timer5");
                 first.Press("btnRedesignMainBoard_Click", "btnRedesignMainBoard");
+                first.Press("timer5_Tick", "timer5");
+                Assert.Equal(text, freeText.Location);
                 Assert.False(redesign.Enabled);
                 Assert.True(first.Board.btnEndRedesign.Visible);
                 Drag(home, 30, 20);
@@ -85,6 +90,8 @@ namespace LanteTix.Tests
                 Assert.False(first.Board.btnEndRedesign.Visible);
                 Drag(home, 30, 20);
                 Assert.Equal(moved, home.Location);
+                first.Get<CheckBox>("chkSlide").Checked = false;
+                Assert.Equal(text, freeText.Location);
 
                 using (App second = new App(false))
                 {

@@ -1,5 +1,9 @@
 using System;
+using System.IO;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
@@ -8,10 +12,21 @@ namespace LanteTix.Tests
 {
     public class WebRemoteTests
     {
+        /// <summary>Where the last Get ended up, as a browser's address bar shows it.</summary>
+        private static Uri address;
+
         /// <summary>Asks the web remote on localhost for its page, pumping the UI thread that answers it.</summary>
         private static string Get(string query)
         {
-            Task<string> request = Task.Run(() => new WebClient().DownloadString("http://localhost:3070/" + query));
+            Task<string> request = Task.Run(() =>
+            {
+                using (WebResponse response = WebRequest.Create("http://localhost:3070/" + query).GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                {
+                    address = response.ResponseUri;
+                    return reader.ReadToEnd();
+                }
+            });
             Assert.True(App.PumpUntil(() => request.IsCompleted));
             return request.Result;
         }
@@ -59,6 +74,20 @@ namespace LanteTix.Tests
                     Assert.Equal("Home +1", app.Text("lblWebRemoteStatus"));
                     Assert.Contains("Eagles 1 : 0 Away", page);
                     Assert.Contains("Clock Start", page);
+
+                    Get(address.Query); // the page reloaded
+                    Assert.Equal("1", app.Text("label32"));
+
+                    // A client that leaves before its answer: the next request is still answered.
+                    using (TcpClient client = new TcpClient("localhost", 3070))
+                    {
+                        byte[] request = Encoding.ASCII.GetBytes("GET /?pin=" + pin + " HTTP/1.1\r\nHost: localhost\r\n\r\n");
+                        client.GetStream().Write(request, 0, request.Length);
+                        client.Client.LingerState = new LingerOption(true, 0);
+                        Thread.Sleep(300);
+                    }
+                    Thread.Sleep(300);
+                    Assert.Contains("Eagles 1 : 0 Away", Get("?pin=" + pin));
                 });
         }
 

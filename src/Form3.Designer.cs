@@ -385,7 +385,7 @@ namespace LanteTix {
             btnNext.TabIndex = 1;
             btnNext.Text = "Next";
             btnNext.UseVisualStyleBackColor = false;
-            btnNext.Click += new EventHandler(button1_Click);
+            btnNext.Click += new EventHandler(btnNext_Click);
             // tabControl1
             tabControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             tabControl1.Controls.Add(tabControlPanel);
@@ -686,7 +686,7 @@ namespace LanteTix {
             btnSwitch.TabIndex = 97;
             btnSwitch.Text = "Switch";
             btnSwitch.UseVisualStyleBackColor = false;
-            btnSwitch.Click += new EventHandler(button64_Click);
+            btnSwitch.Click += new EventHandler(btnSwitch_Click);
             // grpTimer
             grpTimer.Anchor = AnchorStyles.Right;
             grpTimer.Controls.Add(lblMin);
@@ -723,7 +723,7 @@ namespace LanteTix {
             btnPeriodInterval.TabIndex = 69;
             btnPeriodInterval.Text = "Period Interval";
             btnPeriodInterval.UseVisualStyleBackColor = false;
-            btnPeriodInterval.Click += new EventHandler(button29_Click);
+            btnPeriodInterval.Click += new EventHandler(btnPeriodInterval_Click);
             // btnTimeOut
             btnTimeOut.BackColor = Color.White;
             btnTimeOut.Location = new Point(6, 88);
@@ -732,7 +732,7 @@ namespace LanteTix {
             btnTimeOut.TabIndex = 68;
             btnTimeOut.Text = "Time Out";
             btnTimeOut.UseVisualStyleBackColor = false;
-            btnTimeOut.Click += new EventHandler(button28_Click);
+            btnTimeOut.Click += new EventHandler(btnTimeOut_Click);
             // lblSec
             lblSec.AutoSize = true;
             lblSec.Location = new Point(97, 31);
@@ -748,7 +748,7 @@ namespace LanteTix {
             btnTimerPause.TabIndex = 66;
             btnTimerPause.Text = "Pause";
             btnTimerPause.UseVisualStyleBackColor = false;
-            btnTimerPause.Click += new EventHandler(button27_Click);
+            btnTimerPause.Click += new EventHandler(btnTimerPause_Click);
             // btnTimerStart
             btnTimerStart.BackColor = Color.White;
             btnTimerStart.Location = new Point(139, 12);
@@ -757,7 +757,7 @@ namespace LanteTix {
             btnTimerStart.TabIndex = 65;
             btnTimerStart.Text = "Start";
             btnTimerStart.UseVisualStyleBackColor = false;
-            btnTimerStart.Click += new EventHandler(button26_Click);
+            btnTimerStart.Click += new EventHandler(btnTimerStart_Click);
             // textBox29
             textBox29.Location = new Point(70, 28);
             textBox29.Name = "textBox29";
@@ -1040,7 +1040,7 @@ namespace LanteTix {
             btnFinishSet.TabIndex = 82;
             btnFinishSet.Text = "Finish and New Set";
             btnFinishSet.UseVisualStyleBackColor = false;
-            btnFinishSet.Click += new EventHandler(button63_Click);
+            btnFinishSet.Click += new EventHandler(btnFinishSet_Click);
             // grpClock
             grpClock.Anchor = AnchorStyles.Top;
             grpClock.Controls.Add(btnStart);
@@ -1060,7 +1060,7 @@ namespace LanteTix {
             btnStart.TabIndex = 5;
             btnStart.Text = "Start (S)";
             btnStart.UseVisualStyleBackColor = false;
-            btnStart.Click += new EventHandler(button3_Click);
+            btnStart.Click += new EventHandler(btnStart_Click);
             // btnReset
             btnReset.BackColor = Color.White;
             btnReset.Location = new Point(156, 14);
@@ -1069,7 +1069,7 @@ namespace LanteTix {
             btnReset.TabIndex = 7;
             btnReset.Text = "Reset";
             btnReset.UseVisualStyleBackColor = false;
-            btnReset.Click += new EventHandler(button5_Click);
+            btnReset.Click += new EventHandler(btnReset_Click);
             // btnPause
             btnPause.BackColor = Color.White;
             btnPause.Location = new Point(81, 14);
@@ -1078,7 +1078,7 @@ namespace LanteTix {
             btnPause.TabIndex = 6;
             btnPause.Text = "Pause (P)";
             btnPause.UseVisualStyleBackColor = false;
-            btnPause.Click += new EventHandler(button4_Click);
+            btnPause.Click += new EventHandler(btnPause_Click);
             // btnHorn
             btnHorn.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             btnHorn.BackColor = Color.White;
@@ -1091,7 +1091,7 @@ namespace LanteTix {
             btnHorn.TabIndex = 81;
             btnHorn.Text = "Horn";
             btnHorn.UseVisualStyleBackColor = false;
-            btnHorn.Click += new EventHandler(button38_Click);
+            btnHorn.Click += new EventHandler(btnHorn_Click);
             // panel4
             panel4.Anchor = AnchorStyles.Top;
             panel4.Controls.Add(pictureBox6);
@@ -1163,7 +1163,7 @@ namespace LanteTix {
             txtAway.TabIndex = 63;
             txtAway.Text = "Away";
             txtAway.TextAlign = HorizontalAlignment.Center;
-            txtAway.TextChanged += new EventHandler(textBox28_TextChanged);
+            txtAway.TextChanged += new EventHandler(txtAway_TextChanged);
             txtAway.Enter += new EventHandler(txtHome_Enter);
             txtAway.Leave += new EventHandler(txtHome_Leave);
             // txtHome
@@ -1177,7 +1177,7 @@ namespace LanteTix {
             txtHome.TabIndex = 62;
             txtHome.Text = "Home";
             txtHome.TextAlign = HorizontalAlignment.Center;
-            txtHome.TextChanged += new EventHandler(textBox27_TextChanged);
+            txtHome.TextChanged += new EventHandler(txtHome_TextChanged);
             txtHome.Enter += new EventHandler(txtHome_Enter);
             txtHome.Leave += new EventHandler(txtHome_Leave);
             // btnCorrectionAway
@@ -1189,7 +1189,7 @@ namespace LanteTix {
             btnCorrectionAway.TabIndex = 61;
             btnCorrectionAway.Text = "Correction (-1)";
             btnCorrectionAway.UseVisualStyleBackColor = false;
-            btnCorrectionAway.Click += new EventHandler(button25_Click);
+            btnCorrectionAway.Click += new EventHandler(btnCorrectionAway_Click);
             // btnCorrectionHome
             btnCorrectionHome.BackColor = Color.White;
             btnCorrectionHome.Location = new Point(99, 174);
@@ -1198,7 +1198,7 @@ namespace LanteTix {
             btnCorrectionHome.TabIndex = 60;
             btnCorrectionHome.Text = "Correction (-1)";
             btnCorrectionHome.UseVisualStyleBackColor = false;
-            btnCorrectionHome.Click += new EventHandler(button24_Click);
+            btnCorrectionHome.Click += new EventHandler(btnCorrectionHome_Click);
             // button21
             button21.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             button21.BackColor = Color.LimeGreen;
@@ -1506,7 +1506,7 @@ namespace LanteTix {
             btnResetToFactory.TabIndex = 106;
             btnResetToFactory.Text = "Reset to Factory Settings";
             btnResetToFactory.UseVisualStyleBackColor = false;
-            btnResetToFactory.Click += new EventHandler(button65_Click);
+            btnResetToFactory.Click += new EventHandler(btnResetToFactory_Click);
             // tabDesign
             tabDesign.Controls.Add(grpTitles);
             tabDesign.Controls.Add(grpCustomize);
@@ -1626,7 +1626,7 @@ namespace LanteTix {
             btnColorSelectAway.TabIndex = 31;
             btnColorSelectAway.Text = "Select";
             btnColorSelectAway.UseVisualStyleBackColor = true;
-            btnColorSelectAway.Click += new EventHandler(button91_Click);
+            btnColorSelectAway.Click += new EventHandler(btnColorSelectAway_Click);
             // btnColorSelectHome
             btnColorSelectHome.Location = new Point(20, 309);
             btnColorSelectHome.Name = "btnColorSelectHome";
@@ -1634,7 +1634,7 @@ namespace LanteTix {
             btnColorSelectHome.TabIndex = 30;
             btnColorSelectHome.Text = "Select";
             btnColorSelectHome.UseVisualStyleBackColor = true;
-            btnColorSelectHome.Click += new EventHandler(button92_Click);
+            btnColorSelectHome.Click += new EventHandler(btnColorSelectHome_Click);
             // label144
             label144.AutoSize = true;
             label144.Location = new Point(197, 276);
@@ -1669,7 +1669,7 @@ namespace LanteTix {
             btnPictureSelectAway.TabIndex = 25;
             btnPictureSelectAway.Text = "Select";
             btnPictureSelectAway.UseVisualStyleBackColor = true;
-            btnPictureSelectAway.Click += new EventHandler(button73_Click);
+            btnPictureSelectAway.Click += new EventHandler(btnPictureSelectAway_Click);
             // btnPictureReset
             btnPictureReset.Location = new Point(98, 343);
             btnPictureReset.Name = "btnPictureReset";
@@ -1677,7 +1677,7 @@ namespace LanteTix {
             btnPictureReset.TabIndex = 24;
             btnPictureReset.Text = "Reset";
             btnPictureReset.UseVisualStyleBackColor = true;
-            btnPictureReset.Click += new EventHandler(button72_Click);
+            btnPictureReset.Click += new EventHandler(btnPictureReset_Click);
             // btnPictureSelectHome
             btnPictureSelectHome.Location = new Point(20, 107);
             btnPictureSelectHome.Name = "btnPictureSelectHome";
@@ -1685,7 +1685,7 @@ namespace LanteTix {
             btnPictureSelectHome.TabIndex = 23;
             btnPictureSelectHome.Text = "Select";
             btnPictureSelectHome.UseVisualStyleBackColor = true;
-            btnPictureSelectHome.Click += new EventHandler(button71_Click);
+            btnPictureSelectHome.Click += new EventHandler(btnPictureSelectHome_Click);
             // pictureBox15
             pictureBox15.BorderStyle = BorderStyle.FixedSingle;
             pictureBox15.Image = Resources.volleyballNew;
@@ -1736,7 +1736,7 @@ namespace LanteTix {
             radioDisable.TabIndex = 3;
             radioDisable.Text = "Disable";
             radioDisable.UseVisualStyleBackColor = true;
-            radioDisable.CheckedChanged += new EventHandler(radioButton21_CheckedChanged);
+            radioDisable.CheckedChanged += new EventHandler(radioDisable_CheckedChanged);
             // radioShowSystemClock
             radioShowSystemClock.AutoSize = true;
             radioShowSystemClock.Location = new Point(12, 44);
@@ -1765,7 +1765,7 @@ namespace LanteTix {
             chkSlide.TabIndex = 21;
             chkSlide.Text = "Slide";
             chkSlide.UseVisualStyleBackColor = true;
-            chkSlide.CheckedChanged += new EventHandler(checkBox5_CheckedChanged);
+            chkSlide.CheckedChanged += new EventHandler(chkSlide_CheckedChanged);
             // grpFont
             grpFont.Controls.Add(pictureBox12);
             grpFont.Controls.Add(pictureBox11);
@@ -1854,7 +1854,7 @@ namespace LanteTix {
             txtFreeText.TabIndex = 0;
             txtFreeText.Text = "Free Text Field";
             txtFreeText.TextAlign = HorizontalAlignment.Center;
-            txtFreeText.TextChanged += new EventHandler(textBox2_TextChanged);
+            txtFreeText.TextChanged += new EventHandler(txtFreeText_TextChanged);
             txtFreeText.Leave += new EventHandler(txtFreeText_Leave);
             // tabShortcuts
             tabShortcuts.Controls.Add(grpShortcuts);
@@ -1993,7 +1993,7 @@ namespace LanteTix {
             btnSave.TabIndex = 3;
             btnSave.Text = "Save";
             btnSave.UseVisualStyleBackColor = false;
-            btnSave.Click += new EventHandler(button2_Click);
+            btnSave.Click += new EventHandler(btnSave_Click);
             // tabTime
             tabTime.Controls.Add(grpTimeOut);
             tabTime.Controls.Add(grpPeriodInterval);
@@ -2305,7 +2305,7 @@ namespace LanteTix {
             button2.Visible = false;
             button2.Text = "Add/Update/Feedback about your language";
             button2.UseVisualStyleBackColor = false;
-            button2.Click += new EventHandler(button2_Click_1);
+            button2.Click += new EventHandler(button2_Click);
             // cboxLanguage
             cboxLanguage.BackColor = Color.White;
             cboxLanguage.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -2748,7 +2748,7 @@ namespace LanteTix {
             chkHideButtons.TabIndex = 3;
             chkHideButtons.Text = "Hide\u00A0Windows\u00A0Minimize\u00A0and\u00A0Exit\u00A0Buttons\u00A0on\u00A0Scoredisplay";
             chkHideButtons.UseVisualStyleBackColor = true;
-            chkHideButtons.CheckedChanged += new EventHandler(checkBox3_CheckedChanged);
+            chkHideButtons.CheckedChanged += new EventHandler(chkHideButtons_CheckedChanged);
             timer4.Interval = 1000;
             timer4.Tick += new EventHandler(timer4_Tick);
             timer5.Interval = 500;

@@ -665,7 +665,7 @@ namespace LanteTix
                 textBox36.Text = Licensing.License.GetMachineCode();
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnNext_Click(object sender, EventArgs e)
         {
             tabControl1.SelectedIndex = (tabControl1.SelectedIndex + 1) % tabControl1.TabCount;
         }
@@ -725,12 +725,12 @@ namespace LanteTix
             pictureBox6_Click(sender, e);
         }
 
-        private void button24_Click(object sender, EventArgs e)
+        private void btnCorrectionHome_Click(object sender, EventArgs e)
         {
             AddTo(label32, -1);
         }
 
-        private void button25_Click(object sender, EventArgs e)
+        private void btnCorrectionAway_Click(object sender, EventArgs e)
         {
             AddTo(label35, -1);
         }
@@ -852,12 +852,12 @@ namespace LanteTix
             mainBoard.lblAwayTimeOut.Text = txtTimeOutAway.Text;
         }
 
-        private void textBox27_TextChanged(object sender, EventArgs e)
+        private void txtHome_TextChanged(object sender, EventArgs e)
         {
             mainBoard.lblHome.Text = txtHome.Text;
         }
 
-        private void textBox28_TextChanged(object sender, EventArgs e)
+        private void txtAway_TextChanged(object sender, EventArgs e)
         {
             mainBoard.lblAway.Text = txtAway.Text;
         }
@@ -873,7 +873,7 @@ namespace LanteTix
         /// Writes both points and the clock into the box of set whichSet, gives the set to the side
         /// with more points (to nobody on a tie) and starts the next set from 0.
         /// </summary>
-        private void button63_Click(object sender, EventArgs e)
+        private void btnFinishSet_Click(object sender, EventArgs e)
         {
             TextBox[,] sets = SetBoxes();
             if (whichSet <= 4)
@@ -972,7 +972,7 @@ namespace LanteTix
         }
 
         /// <summary>Home and away swap names, points, sets, set scores, time-outs, pictures, colours and serve.</summary>
-        private void button64_Click(object sender, EventArgs e)
+        private void btnSwitch_Click(object sender, EventArgs e)
         {
             Swap(txtHome, txtAway);
             Swap(label32, label35);
@@ -1019,7 +1019,7 @@ namespace LanteTix
             btnMainBoardOff.BackColor = btnMainBoardOff.BackColor == Color.White ? Color.Red : Color.White;
         }
 
-        private void checkBox3_CheckedChanged(object sender, EventArgs e)
+        private void chkHideButtons_CheckedChanged(object sender, EventArgs e)
         {
             mainBoard.btnMinimize.Visible = mainBoard.btnExit.Visible = !chkHideButtons.Checked;
             SaveSetting("chkHideButtons");
@@ -1038,7 +1038,7 @@ namespace LanteTix
 
         // Clock, timer, horn and shortcuts
 
-        private void button3_Click(object sender, EventArgs e)
+        private void btnStart_Click(object sender, EventArgs e)
         {
             timer1.Start();
             timer4.Stop();
@@ -1047,13 +1047,13 @@ namespace LanteTix
         }
 
         /// <summary>Pauses the clock; the board's clock blinks until it starts again.</summary>
-        private void button4_Click(object sender, EventArgs e)
+        private void btnPause_Click(object sender, EventArgs e)
         {
             timer1.Stop();
             timer4.Start();
         }
 
-        private void button5_Click(object sender, EventArgs e)
+        private void btnReset_Click(object sender, EventArgs e)
         {
             label1.Text = "00:00";
         }
@@ -1094,22 +1094,22 @@ namespace LanteTix
             timer3.Enabled = seconds > 0;
         }
 
-        private void button26_Click(object sender, EventArgs e)
+        private void btnTimerStart_Click(object sender, EventArgs e)
         {
             StartCountdown(CountdownSeconds());
         }
 
-        private void button27_Click(object sender, EventArgs e)
+        private void btnTimerPause_Click(object sender, EventArgs e)
         {
             timer3.Stop();
         }
 
-        private void button28_Click(object sender, EventArgs e)
+        private void btnTimeOut_Click(object sender, EventArgs e)
         {
             StartCountdown((int)numericUpDown4.Value);
         }
 
-        private void button29_Click(object sender, EventArgs e)
+        private void btnPeriodInterval_Click(object sender, EventArgs e)
         {
             StartCountdown((int)numericUpDown5.Value * 60);
         }
@@ -1120,7 +1120,7 @@ namespace LanteTix
             int seconds = CountdownSeconds() - 1;
             StartCountdown(Math.Max(0, seconds));
             if (seconds <= 0)
-                button38_Click(sender, e);
+                btnHorn_Click(sender, e);
         }
 
         private void numericUpDown4_ValueChanged(object sender, EventArgs e)
@@ -1134,7 +1134,7 @@ namespace LanteTix
         }
 
         /// <summary>Plays the chosen .wav, else the built-in horn.</summary>
-        private void button38_Click(object sender, EventArgs e)
+        private void btnHorn_Click(object sender, EventArgs e)
         {
             SoundPlayer player = hornFile == "" ? new SoundPlayer(Properties.Resources.horn) : new SoundPlayer(hornFile);
             player.Play();
@@ -1166,9 +1166,9 @@ namespace LanteTix
                 return;
             string key = char.ToUpper(e.KeyChar).ToString();
             if (key == textBox30.Text)
-                button3_Click(sender, e);
+                btnStart_Click(sender, e);
             else if (key == textBox31.Text)
-                button4_Click(sender, e);
+                btnPause_Click(sender, e);
             else if (key == textBox32.Text)
                 button20_Click(sender, e);
             else if (key == textBox34.Text)
@@ -1223,7 +1223,7 @@ namespace LanteTix
                 box.Text = Setting(box.Name);
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void btnSave_Click(object sender, EventArgs e)
         {
             SaveSetting("textBox30");
             SaveSetting("textBox31");
@@ -1329,7 +1329,7 @@ namespace LanteTix
             LoadSettings();
         }
 
-        private void button65_Click(object sender, EventArgs e)
+        private void btnResetToFactory_Click(object sender, EventArgs e)
         {
             if (MessageBox.Show("Reset all settings to factory settings?", "Reset to Factory Settings", MessageBoxButtons.YesNo) != DialogResult.Yes)
                 return;
@@ -1339,7 +1339,7 @@ namespace LanteTix
 
         // Design
 
-        private void textBox2_TextChanged(object sender, EventArgs e)
+        private void txtFreeText_TextChanged(object sender, EventArgs e)
         {
             mainBoard.lblFreeText.Text = txtFreeText.Text;
         }
@@ -1349,7 +1349,7 @@ namespace LanteTix
             SaveSetting("txtFreeText");
         }
 
-        private void checkBox5_CheckedChanged(object sender, EventArgs e)
+        private void chkSlide_CheckedChanged(object sender, EventArgs e)
         {
             timer5.Enabled = chkSlide.Checked;
             if (!chkSlide.Checked)
@@ -1402,7 +1402,7 @@ namespace LanteTix
             SaveSetting("ClockView");
         }
 
-        private void radioButton21_CheckedChanged(object sender, EventArgs e)
+        private void radioDisable_CheckedChanged(object sender, EventArgs e)
         {
             mainBoard.lblClock.Visible = !radioDisable.Checked;
             SaveSetting("ClockView");
@@ -1414,13 +1414,13 @@ namespace LanteTix
                 mainBoard.lblClock.Text = DateTime.Now.ToString("HH:mm");
         }
 
-        private void button71_Click(object sender, EventArgs e)
+        private void btnPictureSelectHome_Click(object sender, EventArgs e)
         {
             whichPicture = 1;
             openFileDialog1.ShowDialog();
         }
 
-        private void button73_Click(object sender, EventArgs e)
+        private void btnPictureSelectAway_Click(object sender, EventArgs e)
         {
             whichPicture = 2;
             openFileDialog1.ShowDialog();
@@ -1455,7 +1455,7 @@ namespace LanteTix
             SaveSetting(whichPicture == 1 ? "HomePicture" : whichPicture == 2 ? "AwayPicture" : "Logo");
         }
 
-        private void button72_Click(object sender, EventArgs e)
+        private void btnPictureReset_Click(object sender, EventArgs e)
         {
             homePicture = awayPicture = logoPicture = "";
             for (byte which = 1; which <= 3; which++)
@@ -1465,7 +1465,7 @@ namespace LanteTix
             SaveSetting("Logo");
         }
 
-        private void button92_Click(object sender, EventArgs e)
+        private void btnColorSelectHome_Click(object sender, EventArgs e)
         {
             if (colorDialog1.ShowDialog() != DialogResult.OK)
                 return;
@@ -1473,7 +1473,7 @@ namespace LanteTix
             SaveSetting("HomeColor");
         }
 
-        private void button91_Click(object sender, EventArgs e)
+        private void btnColorSelectAway_Click(object sender, EventArgs e)
         {
             if (colorDialog2.ShowDialog() != DialogResult.OK)
                 return;
@@ -1767,8 +1767,8 @@ namespace LanteTix
                 return "<html><body><form>" + (pin == null ? "" : "<p>Wrong PIN</p>") + "PIN: <input name=pin> <button>OK</button></form></body></html>";
             Dictionary<string, EventHandler> commands = new Dictionary<string, EventHandler>
             {
-                { "Home +1", button20_Click }, { "Home -1", button24_Click }, { "Away +1", button21_Click }, { "Away -1", button25_Click },
-                { "Clock Start", button3_Click }, { "Clock Pause", button4_Click }, { "Horn", button38_Click }
+                { "Home +1", button20_Click }, { "Home -1", btnCorrectionHome_Click }, { "Away +1", button21_Click }, { "Away -1", btnCorrectionAway_Click },
+                { "Clock Start", btnStart_Click }, { "Clock Pause", btnPause_Click }, { "Horn", btnHorn_Click }
             };
             EventHandler handler;
             if (command != null && commands.TryGetValue(command, out handler))
@@ -1844,7 +1844,7 @@ namespace LanteTix
             Process.Start(linkLabel1.Text);
         }
 
-        private void button2_Click_1(object sender, EventArgs e)
+        private void button2_Click(object sender, EventArgs e)
         {
             Process.Start("mailto:" + textBox69.Text);
         }

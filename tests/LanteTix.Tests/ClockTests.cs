@@ -55,7 +55,7 @@ namespace LanteTix.Tests
             using (App app = new App())
             {
                 Timer timer1 = app.Get<Timer>("timer1"), timer4 = app.Get<Timer>("timer4");
-                app.Press("button3_Click", "btnStart");
+                app.Press("btnStart_Click", "btnStart");
                 Assert.True(timer1.Enabled);
                 app.SetText("label1", "00:58");
                 app.Press("timer1_Tick", "timer1");
@@ -63,7 +63,7 @@ namespace LanteTix.Tests
                 app.Press("timer1_Tick", "timer1");
                 Assert.Equal(new[] { "01:00", "01:00" }, new[] { app.Text("label1"), app.Board.lblClock.Text });
 
-                app.Press("button4_Click", "btnPause");
+                app.Press("btnPause_Click", "btnPause");
                 Assert.False(timer1.Enabled);
                 Assert.True(timer4.Enabled);
                 app.Press("timer4_Tick", "timer4");
@@ -71,10 +71,10 @@ namespace LanteTix.Tests
                 app.Press("timer4_Tick", "timer4");
                 Assert.NotEqual(shown, app.Board.lblClock.Visible);
 
-                app.Press("button3_Click", "btnStart");
+                app.Press("btnStart_Click", "btnStart");
                 Assert.False(timer4.Enabled);
                 Assert.True(app.Board.lblClock.Visible);
-                app.Press("button5_Click", "btnReset");
+                app.Press("btnReset_Click", "btnReset");
                 Assert.Equal("00:00", app.Board.lblClock.Text);
             }
         }
@@ -87,21 +87,21 @@ namespace LanteTix.Tests
                 Timer timer3 = app.Get<Timer>("timer3");
                 app.SetText("textBox33", "1");
                 app.SetText("textBox29", "1");
-                app.Press("button26_Click", "btnTimerStart");
+                app.Press("btnTimerStart_Click", "btnTimerStart");
                 Assert.True(timer3.Enabled);
                 app.Press("timer3_Tick", "timer3");
                 Assert.Equal(new[] { "1", "00" }, Countdown(app));
                 app.Press("timer3_Tick", "timer3");
                 Assert.Equal(new[] { "0", "59" }, Countdown(app));
-                app.Press("button27_Click", "btnTimerPause");
+                app.Press("btnTimerPause_Click", "btnTimerPause");
                 Assert.False(timer3.Enabled);
 
                 app.Get<NumericUpDown>("numericUpDown4").Value = 30;
-                app.Press("button28_Click", "btnTimeOut");
+                app.Press("btnTimeOut_Click", "btnTimeOut");
                 Assert.Equal(new[] { "0", "30" }, Countdown(app));
                 Assert.True(timer3.Enabled);
                 app.Get<NumericUpDown>("numericUpDown5").Value = 15;
-                app.Press("button29_Click", "btnPeriodInterval");
+                app.Press("btnPeriodInterval_Click", "btnPeriodInterval");
                 Assert.Equal(new[] { "15", "00" }, Countdown(app));
 
                 app.SetText("textBox33", "0");
@@ -120,7 +120,7 @@ namespace LanteTix.Tests
                 {
                     app.SetText("textBox33", text);
                     app.SetText("textBox29", text);
-                    app.Press("button26_Click", "btnTimerStart");
+                    app.Press("btnTimerStart_Click", "btnTimerStart");
                     Assert.Equal(new[] { "0", "00" }, Countdown(app));
                     Assert.False(app.Get<Timer>("timer3").Enabled);
                 }
@@ -132,7 +132,7 @@ namespace LanteTix.Tests
             using (App app = new App())
             {
                 Assert.Equal("Default", app.Text("textBox71"));
-                int builtIn = Played(() => app.Press("button38_Click", "btnHorn"), b => b != 0x42);
+                int builtIn = Played(() => app.Press("btnHorn_Click", "btnHorn"), b => b != 0x42);
                 Assert.NotEqual(-1, builtIn);
                 Assert.NotEqual(0x42, builtIn);
 
@@ -140,11 +140,11 @@ namespace LanteTix.Tests
                 WriteWav(wav);
                 app.Pick("openFileDialog2", wav);
                 Assert.Equal("lantetix-test-horn.wav", app.Text("textBox71"));
-                Assert.Equal(0x42, Played(() => app.Press("button38_Click", "btnHorn"), b => b == 0x42));
+                Assert.Equal(0x42, Played(() => app.Press("btnHorn_Click", "btnHorn"), b => b == 0x42));
 
                 app.Press("button69_Click", "button69");
                 Assert.Equal("Default", app.Text("textBox71"));
-                Assert.Equal(builtIn, Played(() => app.Press("button38_Click", "btnHorn"), b => b != 0x42));
+                Assert.Equal(builtIn, Played(() => app.Press("btnHorn_Click", "btnHorn"), b => b != 0x42));
                 File.Delete(wav);
             }
         }
@@ -203,7 +203,7 @@ namespace LanteTix.Tests
                 string[] boxes = { "textBox30", "textBox31", "textBox32", "textBox34" };
                 for (int i = 0; i < 4; i++)
                     first.SetText(boxes[i], "ABCD"[i].ToString());
-                first.Press("button2_Click", "btnSave");
+                first.Press("btnSave_Click", "btnSave");
                 first.Get<NumericUpDown>("numericUpDown4").Value = 45;
                 first.Get<NumericUpDown>("numericUpDown5").Value = 12;
                 using (App second = new App(false))

@@ -55,8 +55,8 @@ namespace LanteTix.Tests
                 app.Press("button21_Click", "button21");
                 for (int i = 0; i < 2; i++)
                 {
-                    app.Press("button24_Click", "btnCorrectionHome");
-                    app.Press("button25_Click", "btnCorrectionAway");
+                    app.Press("btnCorrectionHome_Click", "btnCorrectionHome");
+                    app.Press("btnCorrectionAway_Click", "btnCorrectionAway");
                 }
                 Assert.Equal(new[] { "0", "0", "0", "0" }, new[] { app.Text("label32"), app.Text("label35"),
                     app.Board.lblHomePoints.Text, app.Board.lblAwayPoints.Text });
@@ -74,7 +74,7 @@ namespace LanteTix.Tests
                 app.SetText("label1", "12:34");
                 app.Press("btnTimeOutPlusHome_Click", "btnTimeOutPlusHome");
                 app.Press("btnTimeOutPlusAway_Click", "btnTimeOutPlusAway");
-                app.Press("button63_Click", "btnFinishSet");
+                app.Press("btnFinishSet_Click", "btnFinishSet");
                 Assert.Equal(new[] { "25", "20", "12:34" }, new[] { app.Text("textBox56"), app.Text("textBox57"), app.Text("textBox58") });
                 Assert.Equal(new[] { "25", "20", "12:34", "1", "0" }, Texts(b.lblSet1Home, b.lblSet1Away, b.lblSet1Time, b.lblHomeSets, b.lblAwaySets));
                 Assert.Equal("1", app.Text("textBox1"));
@@ -84,7 +84,7 @@ namespace LanteTix.Tests
                     b.lblHomeTimeOut, b.lblAwayTimeOut, b.lblClock, b.lblSet));
 
                 app.SetText("label35", "25");
-                app.Press("button63_Click", "btnFinishSet");
+                app.Press("btnFinishSet_Click", "btnFinishSet");
                 Assert.Equal(new[] { "0", "25", "1", "3" }, Texts(b.lblSet2Home, b.lblSet2Away, b.lblAwaySets, b.lblSet));
             }
         }
@@ -98,7 +98,7 @@ namespace LanteTix.Tests
                 {
                     app.SetText("label32", "7");
                     app.SetText("label35", "7");
-                    app.Press("button63_Click", "btnFinishSet");
+                    app.Press("btnFinishSet_Click", "btnFinishSet");
                 }
                 MainBoard b = app.Board;
                 Assert.All(new[] { b.lblSet1Home, b.lblSet1Away, b.lblSet2Home, b.lblSet2Away, b.lblSet3Home, b.lblSet3Away, b.lblSet4Home, b.lblSet4Away },
@@ -158,13 +158,13 @@ namespace LanteTix.Tests
             {
                 app.SetText("label32", "20");
                 app.SetText("label1", "05:00");
-                app.Press("button63_Click", "btnFinishSet");
+                app.Press("btnFinishSet_Click", "btnFinishSet");
                 app.Press("button20_Click", "button20");
                 app.Press("button21_Click", "button21");
                 app.Press("btnTimeOutPlusHome_Click", "btnTimeOutPlusHome");
                 app.Press("btnTimeOutPlusAway_Click", "btnTimeOutPlusAway");
-                app.Press("button3_Click", "btnStart");
-                app.Press("button4_Click", "btnPause");
+                app.Press("btnStart_Click", "btnStart");
+                app.Press("btnPause_Click", "btnPause");
                 app.Press("timer4_Tick", "timer4");
                 Assert.False(app.Board.lblClock.Visible);
                 app.Press("btnNewGame_Click", "btnNewGame");
@@ -176,7 +176,7 @@ namespace LanteTix.Tests
                 Assert.False(app.Get<Timer>("timer1").Enabled);
                 Assert.False(app.Get<Timer>("timer4").Enabled);
                 AssertServe(app, 0);
-                app.Press("button63_Click", "btnFinishSet");
+                app.Press("btnFinishSet_Click", "btnFinishSet");
                 Assert.Equal("0", b.lblSet1Home.Text);
             }
         }
@@ -197,7 +197,7 @@ namespace LanteTix.Tests
                 app.SetText("textBox56", "25");
                 app.SetText("textBox57", "23");
                 Image home = app.Form.pictureBox14.Image, away = app.Form.pictureBox15.Image;
-                app.Press("button64_Click", "btnSwitch");
+                app.Press("btnSwitch_Click", "btnSwitch");
                 MainBoard b = app.Board;
                 Assert.Equal(new[] { "Bears", "Eagles", "2", "1", "0", "1", "1", "0", "23", "25" }, Texts(b.lblHome, b.lblAway,
                     b.lblHomePoints, b.lblAwayPoints, b.lblHomeSets, b.lblAwaySets, b.lblHomeTimeOut, b.lblAwayTimeOut, b.lblSet1Home, b.lblSet1Away));

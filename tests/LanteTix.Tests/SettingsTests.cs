@@ -34,8 +34,8 @@ namespace LanteTix.Tests
                 first.Pick("openFileDialog2", "/tmp/lantetix-test-horn.wav");
                 for (byte which = 1; which <= 3; which++)
                     Picture(first, which);
-                Colour(first, "button92_Click", "colorDialog1", Color.Red, DialogResult.OK);
-                Colour(first, "button91_Click", "colorDialog2", Color.Blue, DialogResult.OK);
+                Colour(first, "btnColorSelectHome_Click", "colorDialog1", Color.Red, DialogResult.OK);
+                Colour(first, "btnColorSelectAway_Click", "colorDialog2", Color.Blue, DialogResult.OK);
                 first.Get<RadioButton>("radioButton22").Checked = true;
                 first.Form.radioDisable.Checked = true;
                 first.SetText("txtFreeText", "Welcome");
@@ -133,7 +133,7 @@ namespace LanteTix.Tests
                 PictureBox[] all = { app.Form.pictureBox14, app.Get<PictureBox>("pictureBox8"), b.picHome,
                     app.Form.pictureBox15, app.Get<PictureBox>("pictureBox10"), b.picAway, app.Form.pictureBox9, b.picLogo };
                 Assert.All(all, p => Assert.Equal(4, p.Image.Width));
-                app.Press("button72_Click", "btnPictureReset");
+                app.Press("btnPictureReset_Click", "btnPictureReset");
                 Assert.All(all, p => Assert.Equal(64, p.Image.Width));
             }
         }
@@ -144,8 +144,8 @@ namespace LanteTix.Tests
             using (App app = new App())
             {
                 Color away = app.Form.txtAway.BackColor;
-                Colour(app, "button92_Click", "colorDialog1", Color.Red, DialogResult.OK);
-                Colour(app, "button91_Click", "colorDialog2", Color.Green, DialogResult.Cancel);
+                Colour(app, "btnColorSelectHome_Click", "colorDialog1", Color.Red, DialogResult.OK);
+                Colour(app, "btnColorSelectAway_Click", "colorDialog2", Color.Green, DialogResult.Cancel);
                 Assert.Equal(new[] { Color.Red.ToArgb(), Color.Red.ToArgb() }, new[] { app.Form.txtHome.BackColor.ToArgb(), app.Get<Panel>("panel14").BackColor.ToArgb() });
                 Assert.Equal(new[] { away, away }, new[] { app.Form.txtAway.BackColor, app.Get<Panel>("panel15").BackColor });
             }
@@ -180,9 +180,9 @@ namespace LanteTix.Tests
                 app.Pick("saveFileDialog3", file);
                 Assert.Contains("txtFreeText=Hello", File.ReadAllLines(file));
 
-                Assert.Equal(new[] { "Reset to Factory Settings" }, App.Answer(DialogResult.No, () => app.Press("button65_Click", "btnResetToFactory")));
+                Assert.Equal(new[] { "Reset to Factory Settings" }, App.Answer(DialogResult.No, () => app.Press("btnResetToFactory_Click", "btnResetToFactory")));
                 Assert.Equal("Hello", b.lblFreeText.Text);
-                App.Answer(DialogResult.Yes, () => app.Press("button65_Click", "btnResetToFactory"));
+                App.Answer(DialogResult.Yes, () => app.Press("btnResetToFactory_Click", "btnResetToFactory"));
                 Assert.Equal("Free Text Field", b.lblFreeText.Text);
                 Assert.True(b.btnExit.Visible);
                 Assert.Equal(start, b.lblHome.Location);
@@ -226,7 +226,7 @@ namespace LanteTix.Tests
                 TabControl tabs = app.Get<TabControl>("tabControl1");
                 for (int i = 1; i <= tabs.TabCount; i++)
                 {
-                    app.Press("button1_Click", "btnNext");
+                    app.Press("btnNext_Click", "btnNext");
                     Assert.Equal(i % tabs.TabCount, tabs.SelectedIndex);
                 }
                 Assert.Equal(new[] { "Some tips about screens" }, App.Answer(DialogResult.OK, () => app.Press("button98_Click", "button98")));

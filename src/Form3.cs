@@ -468,7 +468,7 @@ namespace LanteTix
         {
             InitializeComponent();
             // The base title. MainForm_Shown may replace it with the trial text.
-            AppText = "" + "Volleyball Scoredisplay";
+            AppText = "Volleyball Scoredisplay";
 
         }
 
